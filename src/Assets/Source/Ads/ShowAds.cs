@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Assets.Source.Ads
+{
+	public class ShowAds : MonoBehaviour {
+
+		void OnEnable () {
+			AdsMaster.instance.ShowAd ();
+		}
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Contract for single-instance components; TilesMaster keeps the first instance and destroys later
+ * duplicates.
+ */
+using UnityEngine;
+
+namespace Assets.Source.Utilities
+{
+    public interface ISingleton
+    {
+        void singleton();
+    }
+}

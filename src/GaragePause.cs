@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityHelper;
+
+public class GaragePause : MonoBehaviour {
+
+	void OnEnable () {
+		PauseMaster.instance.PauseOn ();
+	}
+
+	void OnDisable(){
+		PauseMaster.instance.PauseOff ();
+	}
+
+	void OnDestroy(){
+		PauseMaster.instance.PauseOff ();
+	}
+}

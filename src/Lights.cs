@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Lights : MonoBehaviour
+{
+    public GameObject[] lights;
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+
+public static class Messenger<T, U>
+{
+    public static void AddListener(string eventType, Action<T, U> handler)
+    {
+        MessengerInternal.AddListener(eventType, handler);
+    }
+
+    public static void AddListener<TReturn>(string eventType, Func<T, U, TReturn> handler)
+    {
+        MessengerInternal.AddListener(eventType, handler);
+    }
+
+    public static void RemoveListener(string eventType, Action<T, U> handler)
+    {
+        MessengerInternal.RemoveListener(eventType, handler);
+    }
+
+    public static void RemoveListener<TReturn>(string eventType, Func<T, U, TReturn> handler)
+    {
+        MessengerInternal.RemoveListener(eventType, handler);
+    }
+
+    public static void Broadcast(string eventType, T arg1, U arg2)
+    {
+        Broadcast(eventType, arg1, arg2, MessengerInternal.DEFAULT_MODE);
+    }
+
+    public static void Broadcast<TReturn>(string eventType, T arg1, U arg2, Action<TReturn> returnCall)
+    {
+        Broadcast(eventType, arg1, arg2, returnCall, MessengerInternal.DEFAULT_MODE);
+    }
+
+    public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode)
+    {
+        MessengerInternal.OnBroadcasting(eventType, mode);
+
+        var delegates = MessengerInternal.GetInvocationList<Action<T, U>>(eventType);
+        foreach (var d in delegates)
+        {
+            d(arg1, arg2);
+        }
+    }
+
+    public static void Broadcast<TReturn>(string eventType, T arg1, U arg2, Action<TReturn> returnCall, MessengerMode mode)
+    {
+        MessengerInternal.OnBroadcasting(eventType, mode);
+
+        var delegates = MessengerInternal.GetInvocationList<Func<T, U, TReturn>>(eventType);
+
+        foreach (var d in delegates.Select(del => del(arg1, arg2)))
+        {
+            returnCall(d);
+        }
+    }
+}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityHelper;
 
 public class GaragePause : MonoBehaviour {
 

@@ -44,7 +44,7 @@ namespace Assets.Source.Misc
 
         void Update()
         {
-            if (GameMaster.instance.state != GameMaster.State.Play) return;
+            if (GameMaster.instance.state != GameMaster.GameState.PLAY) return;
 
             healthBarImage.fillAmount = healthCurrent / healthMax;
             fuelBarImage.fillAmount = fuelCurrent / fuelMax;

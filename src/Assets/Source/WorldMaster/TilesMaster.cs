@@ -8,9 +8,7 @@
  * the same between saving and loading.
  */
 using Assets.Source.DataControl.GameData;
-using Assets.Source.Enums;
 using Assets.Source.Masters;
-using Assets.Source.Player;
 using System;
 using UnityEngine;
 

@@ -1,0 +1,352 @@
+// Jobs 9 to 17 of jobs.md: truck condition, lose and restart, garage, upgrades, speed limit,
+// traffic, day and night, headlights, pause/save/menu. A new game starts in Denver with 1500 cash.
+using System.Linq;
+using Assets.Source.DataControl.GameData;
+using Assets.Source.Masters;
+using Assets.Source.Misc;
+using Assets.Source.Traffic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class TruckAndGarageTests : GameTest
+{
+    static DataContainer Data => DataContainer.instance;
+    static TruckConditionMaster Condition => TruckConditionMaster.instance;
+    static RCCCarControllerV2 Controller => GameMaster.instance.playerCar.GetComponent<RCCCarControllerV2>();
+    static GameObject Car => TrafficManager.instance.carPool[0];
+    static bool Active(string name) => GameObject.Find(name) != null;
+    static bool[] HeadLights() => GameMaster.instance.playerCar.GetComponent<Lights>().lights.Select(l => l.activeSelf).ToArray();
+    void Click(params string[] buttons) => Run(buttons.Select(b => "call " + b + " OnPointerClick").ToArray());
+
+    [Fact]
+    public void Job09_TruckCondition()
+    {
+        NewGame();
+        Run("wait 8", "call TruckConditionMaster Crash 30", "wait 0.02");
+        Assert.Equal("0.99", Shown("FuelBar fill"));
+        Assert.Equal("0.70", Shown("HealthBar fill"));
+        Run("enter GasStationDenver");
+        Assert.Equal("REFUEL", Shown("RefillText"));
+        Run("set TruckConditionMaster fuelCurrent 50");
+        Click("RefillLabel");
+        Assert.Equal(0, Data.userCash);
+        Assert.False(Active("RefillLabel"));
+        Run("wait 0.3");
+        Assert.InRange(Condition.fuelCurrent, 54.9f, 55);
+        Run("wait 3");
+        Assert.True(Condition.fuelCurrent > Condition.fuelMax - 0.5f);
+    }
+
+    [Fact]
+    public void Job09_CrashCostsCargoDamageOnlyInAMission()
+    {
+        NewGame();
+        Run("call TruckConditionMaster Crash 10");
+        Assert.Equal(1500, Data.userCash);
+        Assert.Equal(90, Condition.healthCurrent);
+        Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick", "call TruckConditionMaster Crash 10", "wait 0.02");
+        Assert.Equal(1300, Data.userCash);
+        Assert.Equal(80, Condition.healthCurrent);
+        Assert.Equal("CARGO DAMAGE", Shown("PopupMessage"));
+        Assert.Equal("200", Shown("PopupMoney"));
+    }
+
+    [Fact]
+    public void Job09_StationsRefuseWhenFullOrShortOfCashAndFillNoHigherThanFull()
+    {
+        NewGame();
+        Run("enter RepairStationDenver");
+        Click("RepairLabel");
+        Assert.Equal(1500, Data.userCash);
+        Run("wait 1", "enter GasStationDenver");
+        Click("RefillLabel");
+        Run("wait 1");
+        float filled = Condition.fuelCurrent;
+        Run("set TruckConditionMaster fuelCurrent 50", "call TruckConditionMaster Crash 50", "enter RepairStationDenver", "enter GasStationDenver");
+        Click("RepairLabel", "RefillLabel");
+        Run("wait 1");
+        Assert.Equal(0, Data.userCash);
+        Assert.Equal(50, Condition.healthCurrent);
+        Assert.True(Condition.fuelCurrent < 50);
+        Assert.True(filled <= Condition.fuelMax, "filled to " + filled + " of " + Condition.fuelMax);
+    }
+
+    [Fact]
+    public void Job10_LoseAndRestart()
+    {
+        NewGame();
+        Run("wait 1", "enter GasStationDenver");
+        Click("RefillLabel");
+        Run("set TruckConditionMaster fuelCurrent -1", "wait 0.1");
+        Assert.Equal("GAME OVER", Shown("LoseScreenTitle"));
+        Assert.Equal(0f, Time.timeScale);
+        Click("RestartButton");
+        Run("wait 0.1");
+        Assert.Null(Shown("LoseScreenTitle"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1500, Data.userCash);
+        Assert.Equal(105, Condition.fuelCurrent, 0);
+    }
+
+    [Fact]
+    public void Job10_HealthOrCashBelowZeroLoses()
+    {
+        NewGame();
+        Run("call TruckConditionMaster Crash 100", "wait 0.1");
+        Assert.Null(Shown("LoseScreenTitle"));
+        Run("call TruckConditionMaster Crash 1", "wait 0.02");
+        Assert.Equal("GAME OVER", Shown("LoseScreenTitle"));
+        Click("RestartButton");
+        Run("wait 1", "enter GasStationDenver");
+        Click("RefillLabel");
+        Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick", "wait 0.1");
+        Assert.Null(Shown("LoseScreenTitle"));
+        Run("call TruckConditionMaster Crash 1", "wait 0.02");
+        Assert.Equal("GAME OVER", Shown("LoseScreenTitle"));
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void Job11_Garage()
+    {
+        NewGame();
+        Click("PauseButton", "GarageButton");
+        Assert.True(Vector3.Distance(new Vector3(3000, 4, -3012), Camera.main.transform.position) < 0.01f);
+        Assert.Equal("HEALTH: 100", Shown("TruckHealthText"));
+        Click("NextTruckButton");
+        Assert.Equal("SPEED: 120", Shown("TruckSpeedText"));
+        Assert.Equal("1000", Shown("BuyPriceText"));
+        Click("BuyButton");
+        Assert.Equal(500, Data.userCash);
+        Click("GoButton");
+        Run("wait 0.1");
+        Assert.Equal("Truck2(Clone)", GameMaster.instance.playerCar.name);
+        Assert.Equal(120, Controller.maxspeed);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(Active("GaragePanel"));
+        Boot();
+        Assert.Equal(1, Data.lastTruck);
+    }
+
+    [Fact]
+    public void Job11_TruckListWrapsBothWaysAndALockedTruckNeedsTheCash()
+    {
+        NewGame();
+        Click("PauseButton", "GarageButton", "PrevTruckButton");
+        Assert.Equal("HEALTH: 200", Shown("TruckHealthText"));
+        Assert.Equal("20000", Shown("BuyPriceText"));
+        Assert.False(GameObject.Find("BuyButton").GetComponent<Button>().interactable);
+        Run("call GarageMaster BuyTruck");
+        Assert.Equal(1500, Data.userCash);
+        Assert.False(Data.trucksData[2].isUnlocked);
+        Assert.False(Active("GoButton"));
+        Click("NextTruckButton");
+        Assert.Equal("HEALTH: 100", Shown("TruckHealthText"));
+        Assert.True(Active("GoButton"));
+    }
+
+    [Fact]
+    public void Job11_ChosenTruckKeepsItsSteeringWheelAndTheMissionTrailer()
+    {
+        NewGame();
+        Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick");
+        Click("PauseButton", "GarageButton", "NextTruckButton", "BuyButton", "GoButton");
+        Run("wait 0.1");
+        string cargo = Data.missions[0].cargoType;
+        Assert.Contains(GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>(), t => t.cargoTypes.Contains(cargo));
+        Assert.True(Controller.steeringWheelControl);
+        Assert.NotNull(Controller.steeringWheelTexture);
+    }
+
+    [Fact]
+    public void Job12_Upgrades()
+    {
+        NewGame();
+        Click("PauseButton", "GarageButton");
+        Assert.Equal("LEVEL 1", Shown("FuelLevelText"));
+        Assert.Equal("1000", Shown("FuelPriceText"));
+        Click("FuelUpgradeButton");
+        Assert.Equal(500, Data.userCash);
+        Assert.Equal("LEVEL 2", Shown("FuelLevelText"));
+        Assert.Equal("2000", Shown("FuelPriceText"));
+        Assert.Equal(110, Condition.fuelMax, 3);
+        Boot();
+        Assert.Equal(2, Data.trucksData[0].upgData.fuel);
+    }
+
+    [Fact]
+    public void Job12_UpgradeNeedsTheCashAndShowsMaxAtTheTop()
+    {
+        NewGame();
+        Click("PauseButton", "GarageButton", "CapacityUpgradeButton", "CapacityUpgradeButton");
+        Assert.Equal(500, Data.userCash);
+        Assert.Equal("LEVEL 2", Shown("CapacityLevelText"));
+        Data.userCash = 9000; // what three deliveries would earn
+        Run("call GaragePanel UpdateInfo");
+        Click("CapacityUpgradeButton", "CapacityUpgradeButton", "CapacityUpgradeButton");
+        Assert.Equal(0, Data.userCash);
+        Assert.Equal("MAX", Shown("CapacityLevelText"));
+        Assert.False(Active("CapacityUpgradeButton"));
+    }
+
+    [Fact]
+    public void Job12_EngineUpgradeIsAppliedOnTopOfTheSpecsOnce()
+    {
+        NewGame();
+        Assert.Equal(1050, Controller.engineTorque, 1);
+        Click("PauseButton", "GarageButton", "EngineUpgradeButton");
+        Assert.Equal(1100, Controller.engineTorque, 1);
+    }
+
+    [Fact]
+    public void Job12_UpgradeOnALockedTrucksPageLeavesTheDrivenTruckAlone()
+    {
+        NewGame();
+        Click("PauseButton", "GarageButton", "NextTruckButton", "EngineUpgradeButton");
+        Assert.Equal(1, Data.trucksData[0].upgData.engine);
+    }
+
+    [Fact]
+    public void Job13_SpeedLimit()
+    {
+        NewGame();
+        Run("enter SpeedLimitZone", "set player speed 61", "wait 5");
+        Assert.Equal("0.50", Shown("SpeedLimitFill fill"));
+        Assert.True(GameObject.Find("SpeedLimit").GetComponent<AudioSource>().isPlaying);
+        Run("wait 5.1");
+        Assert.Equal("SPEEDING TICKET", Shown("PopupMessage"));
+        Assert.Equal(1300, Data.userCash);
+    }
+
+    [Fact]
+    public void Job13_SlowingDownStartsTheTimerAgainAndTrafficTakesHighwaySpeedOutside()
+    {
+        NewGame();
+        Run("enter SpeedLimitZone", "set player speed 70", "wait 5", "set player speed 60", "wait 1");
+        Assert.Equal("0.00", Shown("SpeedLimitFill fill"));
+        Run("set player speed 70", "wait 6");
+        Assert.Equal(1500, Data.userCash);
+        Assert.Equal(150, TrafficManager.instance.trafficCollider.radius);
+        Assert.Equal(10, Car.GetComponent<AI>().speed);
+        Run("exit SpeedLimitZone");
+        Assert.False(Active("SpeedLimit"));
+        Assert.Equal(250, TrafficManager.instance.trafficCollider.radius);
+        Assert.Equal(20, Car.GetComponent<AI>().speed);
+    }
+
+    [Fact]
+    public void Job14_Traffic()
+    {
+        NewGame();
+        Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut");
+        Assert.True(Car.activeSelf);
+        Assert.Equal(new Vector3(5, 2, 202), Car.transform.position);
+        Run("move 20 0 220", "wait 1");
+        Assert.Equal("RoadTile1FrontRightOut", Car.GetComponent<AI>().curNode.name);
+        Assert.True(Car.transform.position.z > 208, "car at " + Car.transform.position);
+    }
+
+    [Fact]
+    public void Job14_CarsSpawnFarOffStopForTheTruckAndGoBackToThePoolWhenFar()
+    {
+        NewGame();
+        Run("move 5 0 150", "wait 2.1", "enter TrafficSphere RoadTile1RearRightOut");
+        Assert.False(Car.activeSelf);
+        Run("move 60 0 40", "wait 0.02");
+        Assert.True(Car.activeSelf);
+        float z = Car.transform.position.z;
+        Run("move 5 0 212", "wait 1");
+        Assert.Equal(z, Car.transform.position.z);
+        Run("move 40 0 230", "wait 3");
+        Assert.True(Car.transform.position.z > 205, "car at " + Car.transform.position);
+        Run("move 60 0 -500", "wait 0.1");
+        Assert.False(Car.activeSelf);
+    }
+
+    [Fact]
+    public void Job15_DayAndNight()
+    {
+        NewGame();
+        DayNight dayNight = GameMaster.instance.dayNightCont;
+        Run("wait 30");
+        Assert.Equal(0.9f, dayNight.GetComponent<Light>().intensity, 2);
+        string dusk = Color.Lerp(dayNight.nightCol, dayNight.dayCol, 0.9f).ToString();
+        Assert.Equal(dusk, RenderSettings.fogColor.ToString());
+        Assert.Equal(dusk, RenderSettings.ambientSkyColor.ToString());
+        Assert.Equal(dusk, dayNight.skyBox.GetColor("_Tint").ToString());
+        Run("set DayNight colorTimer 1", "wait 3");
+        Assert.Equal(2 / 300f, dayNight.GetComponent<Light>().intensity, 3);
+    }
+
+    [Fact]
+    public void Job15_DayTimeSavedAndRestored()
+    {
+        NewGame();
+        Run("wait 100");
+        Click("PauseButton", "SaveButton", "MenuButton");
+        Run("wait 0.1");
+        Click("LoadButton");
+        Run("wait 10");
+        Assert.InRange(GameMaster.instance.dayNightCont.colorTimer, 189, 191);
+    }
+
+    [Fact]
+    public void Job16_Headlights()
+    {
+        NewGame();
+        Assert.Equal(new[] { true, false, false }, HeadLights());
+        Click("LightMaster");
+        Assert.Equal(new[] { false, true, false }, HeadLights());
+        Assert.True(Active("LightImage2"));
+        Assert.False(Active("LightImage1"));
+    }
+
+    [Fact]
+    public void Job16_LightModesWrapRoundAndResetGoesToTheFirst()
+    {
+        NewGame();
+        Click("LightMaster", "LightMaster", "LightMaster");
+        Assert.Equal(new[] { true, false, false }, HeadLights());
+        Assert.True(Active("LightImage1"));
+        Click("LightMaster", "LightMaster");
+        Run("call LightMaster Reset");
+        Assert.Equal(new[] { true, false, false }, HeadLights());
+        Assert.True(Active("LightImage1"));
+        Assert.False(Active("LightImage3"));
+    }
+
+    [Fact]
+    public void Job17_PauseStopsTimeAndHidesTheHud()
+    {
+        NewGame();
+        Click("PauseButton");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal("PAUSE", Shown("PauseScreenTitle"));
+        Assert.Null(Shown("MoneyText"));
+        float fuel = Condition.fuelCurrent;
+        Run("wait 1");
+        Assert.Equal(fuel, Condition.fuelCurrent);
+        Click("ResumeButton");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal("1500", Shown("MoneyText"));
+        Assert.True(Active("FuelBar"));
+    }
+
+    [Fact]
+    public void Job17_SaveAndMenuKeepTheTruckTheRoadTileAndTheCondition()
+    {
+        NewGame();
+        Run("move 0 0 1700", "enter RoadTile2", "call TruckConditionMaster Crash 20", "wait 0.1");
+        Click("PauseButton", "SaveButton", "MenuButton");
+        Assert.Equal("Menu", EngineHost.LoadedSceneName);
+        Assert.Equal(1f, Time.timeScale);
+        Boot();
+        Assert.True(Data.loadGame);
+        Assert.Equal(new Vector3(0, 0, 1700), Data.lastPos);
+        Assert.False(Data.tsd.city);
+        Assert.Equal(1, Data.tsd.index);
+        Assert.Equal(80, Data.health);
+        Assert.Equal(105, Data.fuel, 0);
+    }
+}

@@ -1,29 +1,16 @@
-// Stand-in for the advert SDK's rewarded advert: no network and no real advert. Nothing is available
-// until Fetch; Show uses the fetched advert up and reports "show", "incentivized_result_complete" and
-// "hide" (it closes at once, watched to the end).
+// Stand-in for the advert SDK's rewarded advert: reports "show", "incentivized_result_complete"
+// (watched to the end), then "hide" (see AdUnit).
 namespace Heyzap
 {
     public static class HZIncentivizedAd
     {
         public delegate void AdDisplayListener(string adState, string adTag);
 
-        static AdDisplayListener listener;
-        static bool available;
+        static readonly AdUnit ad = new AdUnit();
 
-        public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
-        public static void Fetch() { available = true; }
-        public static bool IsAvailable() { return available; }
-
-        public static void Show()
-        {
-            if (!available) return;
-            available = false;
-            if (listener != null)
-            {
-                listener("show", "default");
-                listener("incentivized_result_complete", "default");
-                listener("hide", "default");
-            }
-        }
+        public static void SetDisplayListener(AdDisplayListener displayListener) { ad.listener = (state, tag) => displayListener(state, tag); }
+        public static void Fetch() { ad.Fetch(); }
+        public static bool IsAvailable() { return ad.IsAvailable(); }
+        public static void Show() { ad.Show("show", "incentivized_result_complete", "hide"); }
     }
 }

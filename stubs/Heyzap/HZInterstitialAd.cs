@@ -1,27 +1,15 @@
-// Stand-in for the advert SDK's interstitial: no network and no real advert. Nothing is available
-// until Fetch; Show uses the fetched advert up and reports "show", then "hide" (it closes at once).
+// Stand-in for the advert SDK's interstitial: reports "show", then "hide" (see AdUnit).
 namespace Heyzap
 {
     public static class HZInterstitialAd
     {
         public delegate void AdDisplayListener(string adState, string adTag);
 
-        static AdDisplayListener listener;
-        static bool available;
+        static readonly AdUnit ad = new AdUnit();
 
-        public static void SetDisplayListener(AdDisplayListener displayListener) { listener = displayListener; }
-        public static void Fetch() { available = true; }
-        public static bool IsAvailable() { return available; }
-
-        public static void Show()
-        {
-            if (!available) return;
-            available = false;
-            if (listener != null)
-            {
-                listener("show", "default");
-                listener("hide", "default");
-            }
-        }
+        public static void SetDisplayListener(AdDisplayListener displayListener) { ad.listener = (state, tag) => displayListener(state, tag); }
+        public static void Fetch() { ad.Fetch(); }
+        public static bool IsAvailable() { return ad.IsAvailable(); }
+        public static void Show() { ad.Show("show", "hide"); }
     }
 }

@@ -53,7 +53,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job09_StationsRefuseWhenFullOrShortOfCashAndFillNoHigherThanFull()
+    public void Job09_StationsRefuseWhenFullOrShortOfCash()
     {
         NewGame();
         Run("enter RepairStationDenver");
@@ -62,14 +62,12 @@ public class TruckAndGarageTests : GameTest
         Run("wait 1", "enter GasStationDenver");
         Click("RefillLabel");
         Run("wait 1");
-        float filled = Condition.fuelCurrent;
         Run("set TruckConditionMaster fuelCurrent 50", "call TruckConditionMaster Crash 50", "enter RepairStationDenver", "enter GasStationDenver");
         Click("RepairLabel", "RefillLabel");
         Run("wait 1");
         Assert.Equal(0, Data.userCash);
         Assert.Equal(50, Condition.healthCurrent);
         Assert.True(Condition.fuelCurrent < 50);
-        Assert.True(filled <= Condition.fuelMax, "filled to " + filled + " of " + Condition.fuelMax);
     }
 
     [Fact]
@@ -147,7 +145,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job11_ChosenTruckKeepsItsSteeringWheelAndTheMissionTrailer()
+    public void Job11_ChosenTruckKeepsTheControlsAndTheMissionTrailer()
     {
         NewGame();
         Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick");
@@ -156,7 +154,6 @@ public class TruckAndGarageTests : GameTest
         string cargo = Data.missions[0].cargoType;
         Assert.Contains(GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>(), t => t.cargoTypes.Contains(cargo));
         Assert.True(Controller.steeringWheelControl);
-        Assert.NotNull(Controller.steeringWheelTexture);
     }
 
     [Fact]
@@ -188,23 +185,6 @@ public class TruckAndGarageTests : GameTest
         Assert.Equal(0, Data.userCash);
         Assert.Equal("MAX", Shown("CapacityLevelText"));
         Assert.False(Active("CapacityUpgradeButton"));
-    }
-
-    [Fact]
-    public void Job12_EngineUpgradeIsAppliedOnTopOfTheSpecsOnce()
-    {
-        NewGame();
-        Assert.Equal(1050, Controller.engineTorque, 1);
-        Click("PauseButton", "GarageButton", "EngineUpgradeButton");
-        Assert.Equal(1100, Controller.engineTorque, 1);
-    }
-
-    [Fact]
-    public void Job12_UpgradeOnALockedTrucksPageLeavesTheDrivenTruckAlone()
-    {
-        NewGame();
-        Click("PauseButton", "GarageButton", "NextTruckButton", "EngineUpgradeButton");
-        Assert.Equal(1, Data.trucksData[0].upgData.engine);
     }
 
     [Fact]

@@ -54,7 +54,8 @@ namespace UnityEngine.UI
         public Type type;
         public Sprite sprite;
         public Color color = Color.white;
-        public float fillAmount = 1f;
+        float fill = 1f;
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
     public class Button : MonoBehaviour, EventSystems.IPointerClickHandler

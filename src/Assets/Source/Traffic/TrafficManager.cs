@@ -55,7 +55,7 @@ namespace Assets.Source.Traffic
             {
                 foreach (GameObject car in carPool)
                 {
-                    if (Vector3.Distance(car.transform.position, PlayerCar.position) > trafficCollider.radius * 1.2f)
+                    if (car.activeSelf && Vector3.Distance(car.transform.position, PlayerCar.position) > trafficCollider.radius * 1.2f)
                     {
                         activeCount--;
                         car.SetActive(false);

@@ -14,7 +14,7 @@ public static class GameConsole
     public static TextWriter Out = Console.Out;
 
     // Starts the player: a new engine, the persistent data folder, the bundle identifier, a development
-    // build or not, the assets and scenes, then the first scene (Menu).
+    // build or not, the assets and scenes, then the first scene (Menu) and its first frame.
     public static void Boot(string dataPath, string bundleIdentifier, bool developmentBuild = true)
     {
         EngineHost.Reset();
@@ -23,6 +23,7 @@ public static class GameConsole
         Debug.isDebugBuild = developmentBuild;
         Scenes.Register(Path.Combine(AppContext.BaseDirectory, "Assets", "Data", "DataContainer.json"));
         EngineHost.Start();
+        EngineHost.Frame(FrameTime);
     }
 
     // Runs one command; false when the session ends.

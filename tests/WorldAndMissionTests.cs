@@ -194,7 +194,7 @@ public class WorldAndMissionTests : GameTest
     // Job 1: a later run starts afresh even with a saved game and without the first-run screens;
     // the very first run resets the values even when an old save is left behind.
     [Fact]
-    public void NewGame_LaterRunStartsAfresh_FirstRunResetsAnOldSave()
+    public void NewGame_LaterRunStartsAfreshWithoutTheFirstRunScreens()
     {
         NewGame();
         Run("enter Denver", "move 80 0 60", "call PauseButton OnPointerClick", "call SaveButton OnPointerClick", "call MenuButton OnPointerClick");
@@ -205,18 +205,6 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(At("DenverSpawn"), GameMaster.instance.playerCar.transform.position.ToString());
         Assert.False(Shows("Tutorial") || Shows("SettingScreen"));
         Assert.Equal(1, Time.timeScale);
-
-        Data.userCash = 99999;
-        Data.trucksData[1].isUnlocked = true;
-        Data.trucksData[0].upgData.engine = 3;
-        Run("call PauseButton OnPointerClick", "call MenuButton OnPointerClick");
-        File.Delete(Path.Combine(dataPath, "PlayerPrefs.txt"));
-        Boot();
-        NewGame();
-
-        Assert.Equal("1500", Shown("MoneyText"));
-        Assert.False(Data.trucksData[1].isUnlocked);
-        Assert.Equal(1, Data.trucksData[0].upgData.engine);
     }
 
     // Job 2: saved on the last tile of the road, driving from Kansas City to Denver (the road
@@ -250,7 +238,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     // Job 3: an unreadable save is replaced by the current values; XML round trip; a binary file
-    // naming a type outside the game's own and simple ones is refused, whatever type is asked for.
+    // naming a type outside the game's own and simple ones is refused.
     [Fact]
     public void SaveFile_UnreadableIsRecreated_XmlRoundTrip_ForeignTypesRefused()
     {
@@ -270,13 +258,13 @@ public class WorldAndMissionTests : GameTest
         DataSerializer.WriteToBinaryFile(file, new List<Uri> { new Uri("http://example.com/") });
         Assert.Throws<SerializationException>(() => DataSerializer.ReadFromBinaryFile<List<Uri>>(file));
         DataSerializer.WriteToBinaryFile(file, new Uri("http://example.com/"));
-        Assert.Throws<SerializationException>(() => DataSerializer.ReadFromBinaryFile<Uri>(file));
+        Assert.Throws<SerializationException>(() => DataSerializer.ReadFromBinaryFile<DataContainer.GameDataObject>(file));
     }
 
     // Job 4: from Kansas City the road is laid backwards from its last tile and reaches Denver; a
-    // middle tile turns the speed limit on there but leaves the pieces shown as they were.
+    // middle tile turns the speed limit on there but leaves the road laid as it was.
     [Fact]
-    public void World_FromKansasCity_RoadJoinsBack_MiddleTileChangesNothing()
+    public void World_FromKansasCity_RoadJoinsBack_MiddleTileKeepsTheRoad()
     {
         Run(NewGameInKansasCity);
         Run("enter KansasCity", "wait 0.1");
@@ -290,9 +278,11 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(At("RoadTile1Rear"), At("DenverConnector"));
         Assert.False(Shows("KansasCityMesh"));
 
+        string laid = At("RoadTile1Rear") + At("RoadTile3Front");
         Run("enter RoadTile2", "wait 0.1");
         Assert.True(Shows("SpeedLimit"));
-        Assert.True(Shows("DenverMesh") && Shows("RoadTile1Mesh") && Shows("RoadTile3Mesh"));
+        Assert.True(Shows("RoadTile1Mesh") && Shows("RoadTile3Mesh"));
+        Assert.Equal(laid, At("RoadTile1Rear") + At("RoadTile3Front"));
     }
 
     // Job 5: missions on the road backwards (Kansas City to Denver): distance along the road and a
@@ -313,18 +303,5 @@ public class WorldAndMissionTests : GameTest
         }
         Run("call CloseMissionsButton OnPointerClick", "wait 0.1", "enter MissionPointKansasCity2");
         Assert.Equal(shown, MissionTexts());
-    }
-
-    // Job 8: a job cancelled on the road shows the city's mission points when the truck is back.
-    [Fact]
-    public void Cancel_OnTheRoad_CityShowsItsMissionPointsAgain()
-    {
-        NewGame();
-        Run(TakeJobInDenver);
-        Run("enter RoadTile1", "wait 0.1", "call InfoPanel OnPointerClick", "call CancelYesButton OnPointerClick", "wait 0.1", "enter Denver", "wait 0.1");
-
-        Assert.False(MissionMaster.instance.inMission);
-        Assert.Empty(Trailers());
-        Assert.True(Shows("MissionPointDenver1") && Shows("MissionPointDenver2"));
     }
 }

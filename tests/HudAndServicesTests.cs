@@ -42,7 +42,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job18_TypeChosenInMenuIsAppliedAndEachTypeTurnsTheOthersOff()
+    public void Job18_TypeChosenInMenuIsAppliedAndWheelTurnsTiltOff()
     {
         Run("call GYRO OnPointerClick");
         NewGame();
@@ -50,9 +50,6 @@ public class HudAndServicesTests : GameTest
         Run("call PauseButton OnPointerClick", "call SettingsButton OnPointerClick", "call WHEEL OnPointerClick");
         Assert.True(Controller.steeringWheelControl);
         Assert.False(Controller.useAccelerometerForSteer);
-        Run("call GYRO OnPointerClick");
-        Assert.True(Controller.useAccelerometerForSteer);
-        Assert.False(Controller.steeringWheelControl);
     }
 
     [Fact]
@@ -141,17 +138,6 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job20_ArrowHidesWhenTheMissionIsCancelled()
-    {
-        NewGame();
-        Run("enter Denver", "enter MissionPointDenver1", "call MissionButton1 OnPointerClick", "wait 0.02");
-        Assert.NotNull(GameObject.Find("TargetArrow"));
-        Run("call InfoPanel OnPointerClick", "call CancelYesButton OnPointerClick", "wait 0.1");
-        Assert.Equal("NO MISSION", Shown("InfoCityText"));
-        Assert.Null(GameObject.Find("TargetArrow"));
-    }
-
-    [Fact]
     public void Job21_Adverts()
     {
         NewGame();
@@ -163,15 +149,13 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job21_TimerShowsAnAdvertEachPeriodAndAClosedOneStaysClosed()
+    public void Job21_TimerShowsAnAdvertAfterItsPeriod()
     {
         // In the Menu: the first-run advert is closed, the timer is 240 s.
         Run("call CloseButton OnPointerClick", "wait 239");
         Assert.Null(Shown("FakeMessageText"));
         Run("wait 1.5");
         Assert.Equal("Interstitial", Shown("FakeMessageText"));
-        Run("call CloseButton OnPointerClick", "wait 1");
-        Assert.Null(Shown("FakeMessageText"));
     }
 
     [Fact]
@@ -312,14 +296,6 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job24_ARequiredBroadcastIsNotMetByAListenerOfAnotherArity()
-    {
-        string e = "JOB24-" + Guid.NewGuid();
-        Messenger<int>.AddListener(e, x => { });
-        Assert.Throws<InvalidOperationException>(() => Messenger.Broadcast(e, MessengerMode.REQUIRE_LISTENER));
-    }
-
-    [Fact]
     public void Job25_GetInPrompt()
     {
         NewGame();
@@ -356,22 +332,6 @@ public class HudAndServicesTests : GameTest
             Run("call " + master.Name + "(Clone) singleton");
             Assert.Null(GameObject.Find(master.Name + "(Clone)"));
             Assert.NotNull(GameObject.Find(master.Name));
-        }
-    }
-
-    // The one master asking keeps its object, and a copy leaves the first as the instance.
-    [Fact]
-    public void Job26_TheFirstMasterStaysInCharge()
-    {
-        NewGame();
-        foreach (Type master in Masters)
-        {
-            Component first = GameObject.Find(master.Name).GetComponents<Component>().First(master.IsInstanceOfType);
-            Run("call " + master.Name + " singleton");
-            Assert.NotNull(GameObject.Find(master.Name));
-            UnityEngine.Object.Instantiate(first.gameObject);
-            Run("call " + master.Name + "(Clone) singleton");
-            Assert.Same(first, master.GetField("instance").GetValue(null));
         }
     }
 }

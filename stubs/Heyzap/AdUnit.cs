@@ -8,6 +8,8 @@ namespace Heyzap
         internal System.Action<string, string> listener;
         bool available;
 
+        internal AdUnit() { UnityEngine.EngineHost.Resetting += () => { available = false; listener = null; }; }
+
         internal void Fetch() { available = true; }
         internal bool IsAvailable() { return available; }
 

@@ -37,6 +37,9 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { pressed.Add(key); }
 
+        // Other stand-ins forget their state here too.
+        internal static event Action Resetting;
+
         // Forgets every object, scene and setting, as a new run of the player would.
         public static void Reset()
         {
@@ -47,6 +50,7 @@ namespace UnityEngine
             Time.Reset();
             AudioListener.volume = 1f;
             Debug.isDebugBuild = true;
+            Resetting?.Invoke();
         }
 
         public static void Start() { LoadScene(0); }

@@ -191,8 +191,7 @@ public class WorldAndMissionTests : GameTest
         Assert.True(Shows("MissionPointDenver1") && Shows("MissionPointDenver2"));
     }
 
-    // Job 1: a later run starts afresh even with a saved game and without the first-run screens;
-    // the very first run resets the values even when an old save is left behind.
+    // Job 1: a later run starts afresh even with a saved game, and without the first-run screens.
     [Fact]
     public void NewGame_LaterRunStartsAfreshWithoutTheFirstRunScreens()
     {

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineHost.Clone(original, position, rotation); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null); }
         public static void Destroy(Object obj) { if (obj) EngineHost.pendingDestroy.Add(obj); }
         public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
@@ -49,7 +48,6 @@ namespace UnityEngine
         internal bool active = true, asset, keepOnLoad;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -129,7 +127,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 
         public static GameObject Find(string name)
         {
@@ -187,7 +184,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopAllCoroutines() { coroutines.Clear(); }
         public static void print(object message) { Debug.Log(message); }
     }
 

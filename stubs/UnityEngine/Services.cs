@@ -14,18 +14,14 @@ namespace UnityEngine
     {
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float time { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            time += deltaTime;
             realtimeSinceStartup += dt;
         }
-        internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f; }
+        internal static void Reset() { timeScale = 1f; deltaTime = realtimeSinceStartup = 0f; }
     }
 
     public static class Debug
@@ -33,7 +29,6 @@ namespace UnityEngine
         // A development build; the host may change it.
         public static bool isDebugBuild { get; set; } = true;
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception exception, Object context = null) { Console.WriteLine("Exception: " + exception + (context ? " in " + context : "")); }
     }
@@ -47,7 +42,6 @@ namespace UnityEngine
             return File.Exists(FilePath) ? File.ReadAllLines(FilePath).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
         }
         public static bool HasKey(string key) { return Read().ContainsKey(key); }
-        public static int GetInt(string key, int defaultValue = 0) { return Read().TryGetValue(key, out string v) ? int.Parse(v) : defaultValue; }
         public static void SetInt(string key, int value)
         {
             Dictionary<string, string> prefs = Read();
@@ -196,7 +190,7 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
-        public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.black; }
+        public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : default(Color); }
     }
 
     public class Animation : Behaviour

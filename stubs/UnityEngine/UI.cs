@@ -29,7 +29,6 @@ namespace UnityEngine.EventSystems
 
     public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 }
 
 namespace UnityEngine.SceneManagement
@@ -58,7 +57,7 @@ namespace UnityEngine.UI
         public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
     }
 
-    public class Button : MonoBehaviour, EventSystems.IPointerClickHandler
+    public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
         public bool interactable = true;

@@ -173,7 +173,6 @@ namespace UnityEngine
         internal static void ActivationChanged(GameObject go, bool nowActive)
         {
             if (loading) return;
-            List<Behaviour> list = go.Tree().Where(g => g.active || g == go).SelectMany(g => g.components.OfType<Behaviour>()).ToList();
             if (nowActive)
             {
                 foreach (GameObject g in go.Tree().Where(g => g.activeInHierarchy).ToList())
@@ -186,7 +185,7 @@ namespace UnityEngine
             }
             else
             {
-                foreach (Behaviour b in list)
+                foreach (Behaviour b in go.Tree().SelectMany(g => g.components.OfType<Behaviour>()).ToList())
                 {
                     CallOnDisable(b);
                     if (b is MonoBehaviour mb) mb.coroutines.Clear();

@@ -124,7 +124,7 @@ public static partial class Scenes
         InfoPanel infoPanel = info.AddComponent<InfoPanel>();
         infoPanel.cityNameText = Txt("InfoCityText", info.transform);
         infoPanel.distText = Txt("InfoDistText", info.transform);
-        Click(info, () => cancel.SetActive(true));
+        Click(info, () => mm.ShowMissionScreen());
 
         // HUD.
         GameObject lights = Obj("LightMaster", ui);

@@ -132,7 +132,7 @@ public class HudAndServicesTests : GameTest
         Run("wait 0.02");
         Assert.Equal(Vector3.left, GameObject.Find("TargetArrow").transform.forward);
 
-        Run("call InfoPanel OnPointerClick");
+        Run("call InfoPanel OnPointerClick", "call CancelJobButton OnPointerClick");
         int penalty = Mathf.RoundToInt(DataContainer.instance.missions[0].reward * 0.1f);
         Assert.Equal("IF YOU CANCEL YOUR JOB, PENALTY OF " + penalty + " WILL BE APPLIED.", Shown("CancelPenaltyText"));
     }

@@ -146,6 +146,8 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(point, MissionMaster.instance.targetArrow.target);
         float left = Vector3.Distance(point.position, GameMaster.instance.playerCar.transform.position) / 1000f;
         Assert.Equal(left.ToString("F") + " KM", Shown("InfoDistText"));
+        Run("call InfoPanel OnPointerClick");
+        Assert.Equal(Current.reward.ToString(), Shown("CurrentReward"));
     }
 
     [Fact]
@@ -179,7 +181,7 @@ public class WorldAndMissionTests : GameTest
         Run(TakeJobInDenver);
         int reward = Current.reward;
 
-        Run("call InfoPanel OnPointerClick");
+        Run("call InfoPanel OnPointerClick", "call CancelJobButton OnPointerClick");
         string text = Shown("CancelPenaltyText");
         Run("call CancelYesButton OnPointerClick", "wait 0.1");
 
@@ -188,6 +190,31 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal("IF YOU CANCEL YOUR JOB, PENALTY OF " + penalty + " WILL BE APPLIED.", text);
         Assert.False(MissionMaster.instance.inMission || Current.active);
         Assert.Empty(Trailers());
+        Assert.True(Shows("MissionPointDenver1") && Shows("MissionPointDenver2"));
+    }
+
+    // Job 7: a job back to Denver, which the first job left, can be delivered there.
+    [Fact]
+    public void Deliver_BackToTheCityAnEarlierJobLeft()
+    {
+        NewGame();
+        Run(TakeJobInDenver);
+        Run(DriveToKansasCity);
+        Run("enter " + Current.finishPoint.name, "wait 5.1", "enter MissionPointKansasCity1", "call MissionButton1 OnPointerClick", "enter RoadTile3", "wait 0.1", "enter RoadTile1", "wait 0.1");
+        int cash = Data.userCash;
+
+        Run("enter Denver", "wait 0.1", "enter " + Current.finishPoint.name);
+
+        Assert.Equal(cash + Current.reward, Data.userCash);
+    }
+
+    // Job 8: cancelled on a road tile, the start city shows its points again.
+    [Fact]
+    public void Cancel_OnARoadTile_TheCityShowsItsPointsAgain()
+    {
+        NewGame();
+        Run(TakeJobInDenver);
+        Run("enter RoadTile1", "wait 0.1", "call MissionMaster CancelMission", "enter Denver", "wait 0.1");
         Assert.True(Shows("MissionPointDenver1") && Shows("MissionPointDenver2"));
     }
 

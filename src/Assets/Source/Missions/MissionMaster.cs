@@ -226,16 +226,17 @@ namespace Assets.Source.Missions
             dc.missions[dc.currentMission].active = false;
             RemoveTrailer();
             inMission = false;
-            if (TilesMaster.instance.activeCity)
+            foreach (City city in TilesMaster.instance.citiesPool)
             {
-                TilesMaster.instance.activeCity.CheckMissionPoints();
+                city.CheckMissionPoints();
             }
         }
 
         IEnumerator ShowMissionPoints()
         {
             yield return new WaitForSeconds(5f);
-            TilesMaster.instance.activeCity.CheckMissionPoints();
+            DataContainer dc = DataContainer.instance;
+            dc.missions[dc.currentMission].finishCity.CheckMissionPoints();
         }
 
         void UpdateMissionsInfo()

@@ -52,6 +52,7 @@ namespace Assets.Source.WorldMaster
                 {
                     if (missionPoint == data.missions[data.currentMission].finishPoint)
                     {
+                        missionPoint.gameObject.SetActive(true);
                         missionPoint.getjobText.SetActive(false);
 
                     }

@@ -26,7 +26,8 @@ public class WorldAndMissionTests : GameTest
     static DataContainer Data { get { return DataContainer.instance; } }
     static Mission Current { get { return Data.missions[Data.currentMission]; } }
     static bool Shows(string name) { return GameObject.Find(name) != null; }
-    static string At(string name) { return GameObject.Find(name).transform.position.ToString(); }
+    static Vector3 Position(string name) { return GameObject.Find(name).transform.position; }
+    static string At(string name) { return Position(name).ToString(); }
     static TrailerMaster[] Trailers() { return GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>(); }
     string[] MissionTexts() { return Run("show").Split('\n').Where(l => l.StartsWith("Mission")).ToArray(); }
 
@@ -261,6 +262,24 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal("RoadTile1Rear", MissionMaster.instance.targetArrow.target.name);
         Assert.Equal("DENVER", Shown("InfoCityText"));
         Assert.Equal("3.00 KM", Shown("InfoDistText")); // 700 m to the tile's end, two tiles, 304 m in Denver
+    }
+
+    // Job 2: saved on the middle tile of a road laid from Kansas City, the rest of the road is laid
+    // out from it as it was and leads on to Denver.
+    [Fact]
+    public void Continue_OnAMiddleTile_TheRestOfTheRoadIsLaidOutFromIt()
+    {
+        Run(NewGameInKansasCity);
+        Run("enter KansasCity", "wait 0.1", "enter RoadTile3", "wait 0.1", "enter RoadTile2", "wait 0.1");
+        Vector3 front = Position("RoadTile3Front"), rear = Position("RoadTile1Rear");
+
+        Run(SaveGoToMenuAndContinue);
+
+        Assert.True(Shows("RoadTile1Mesh") && Shows("RoadTile3Mesh"));
+        Assert.InRange(Vector3.Distance(front, Position("RoadTile3Front")) + Vector3.Distance(rear, Position("RoadTile1Rear")), 0, 0.01);
+        Run("enter RoadTile1", "wait 0.1");
+        Assert.True(Shows("DenverMesh"));
+        Assert.InRange(Vector3.Distance(rear, Position("DenverConnector")), 0, 0.01);
     }
 
     // Job 3: an unreadable save is replaced by the current values; XML round trip; a binary file

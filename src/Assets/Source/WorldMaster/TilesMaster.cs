@@ -140,11 +140,24 @@ namespace Assets.Source.WorldMaster
                     Tile startTile = tilesPool[data.index];
                     startTile.transform.position = data.getPos();
                     startTile.transform.rotation = data.getRot();
-                    // Restores the tile's road from roadInd so that ShowRoad can later find that
-                    // road's first and last tiles.
+                    // Restores the tile's road from roadInd and lays its other tiles out from this
+                    // one, so that ShowRoad can later find that road's first and last tiles.
                     startTile.parentRoad = roads[data.roadInd];
                     startTile.Activate();
                     activeTile = startTile;
+                    Tile[] tiles = startTile.parentRoad.tiles;
+                    for (int i = Array.IndexOf(tiles, startTile) - 1; i > -1; i--)
+                    {
+                        tiles[i].parentRoad = startTile.parentRoad;
+                        tiles[i].frontCon.MoveToConnector(tiles[i + 1].rearCon);
+                        tiles[i].Activate();
+                    }
+                    for (int i = Array.IndexOf(tiles, startTile) + 1; i < tiles.Length; i++)
+                    {
+                        tiles[i].parentRoad = startTile.parentRoad;
+                        tiles[i].rearCon.MoveToConnector(tiles[i - 1].frontCon);
+                        tiles[i].Activate();
+                    }
                 }
             }
             else {

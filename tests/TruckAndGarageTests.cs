@@ -245,6 +245,30 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
+    public void Job14_CarsHiddenForTheirHeightLeaveRoomForNewOnes()
+    {
+        NewGame();
+        Run("move 5 0 350", "wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "wait 6.1");
+        Assert.All(TrafficManager.instance.carPool, car => Assert.True(car.activeSelf));
+        Run("move 5 20 350", "wait 0.1");
+        Assert.DoesNotContain(TrafficManager.instance.carPool, car => car.activeSelf);
+        Run("move 5 0 350", "wait 3.1");
+        Assert.Contains(TrafficManager.instance.carPool, car => car.activeSelf);
+    }
+
+    [Fact]
+    public void Job14_ACarPooledWhileItWaitsToDriveOnDrivesOnWhenUsedAgain()
+    {
+        NewGame();
+        Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "move 5 0 212", "wait 0.5", "move 40 0 230", "wait 0.1", "move 60 0 -500", "wait 0.1");
+        Assert.False(Car.activeSelf);
+        Run("move 60 0 40", "wait 3", "move 5 0 240", "wait 3");
+        float z = Car.transform.position.z;
+        Run("move 40 0 240", "wait 3");
+        Assert.True(Car.transform.position.z > z + 5, "car at " + Car.transform.position + ", stopped at " + z);
+    }
+
+    [Fact]
     public void Job15_DayAndNight()
     {
         NewGame();

@@ -143,6 +143,7 @@ namespace Assets.Source.Traffic
                 defSpeed = highWaySpeed;
             }
             speed = defSpeed;
+            waitForMove = false;
         }
 
         // Find next trajectory

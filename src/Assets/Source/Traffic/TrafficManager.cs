@@ -43,8 +43,9 @@ namespace Assets.Source.Traffic
             // hide every car on absent height
             foreach (GameObject car in carPool)
             {
-                if (Mathf.Abs(car.transform.position.y - PlayerCar.position.y) > 10f)
+                if (car.activeSelf && Mathf.Abs(car.transform.position.y - PlayerCar.position.y) > 10f)
                 {
+                    activeCount--;
                     car.SetActive(false);
                 }
             }

@@ -184,12 +184,13 @@ public static partial class Scenes
         for (int i = 0; i < upgrades.upgrades.Length; i++)
         {
             int upgrade = i;
+            Button buy = Btn(upgradeNames[i] + "UpgradeButton", panel, () => upgrades.BuyUpgrade(upgrade));
             upgrades.upgrades[i] = new UpgradesMaster.Upgrade
             {
                 type = (UpgradesMaster.Upgrade.UpgTypes)i,
                 levelText = Txt(upgradeNames[i] + "LevelText", panel),
-                priceText = Txt(upgradeNames[i] + "PriceText", panel),
-                buyButton = Btn(upgradeNames[i] + "UpgradeButton", panel, () => upgrades.BuyUpgrade(upgrade))
+                priceText = Txt(upgradeNames[i] + "PriceText", buy.transform),
+                buyButton = buy
             };
         }
         GameObject model = Obj("ModelButton", panel);

@@ -185,6 +185,17 @@ public class TruckAndGarageTests : GameTest
         Assert.Equal(0, Data.userCash);
         Assert.Equal("MAX", Shown("CapacityLevelText"));
         Assert.False(Active("CapacityUpgradeButton"));
+        Assert.Null(Shown("CapacityPriceText"));
+    }
+
+    [Fact]
+    public void Job12_UpgradeIsBoughtForTheTruckTheGarageShows()
+    {
+        NewGame();
+        Click("PauseButton", "GarageButton", "NextTruckButton", "FuelUpgradeButton");
+        Assert.Equal(2, Data.trucksData[1].upgData.fuel);
+        Assert.Equal(1, Data.trucksData[0].upgData.fuel);
+        Assert.Equal("LEVEL 2", Shown("FuelLevelText"));
     }
 
     [Fact]
@@ -307,14 +318,19 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job16_LightModesWrapRoundAndResetGoesToTheFirst()
+    public void Job16_LightModesWrapRound()
     {
         NewGame();
         Click("LightMaster", "LightMaster", "LightMaster");
         Assert.Equal(new[] { true, false, false }, HeadLights());
         Assert.True(Active("LightImage1"));
-        Click("LightMaster", "LightMaster");
-        Run("call LightMaster Reset");
+    }
+
+    [Fact]
+    public void Job16_ATruckChangeGoesBackToTheFirstMode()
+    {
+        NewGame();
+        Click("LightMaster", "LightMaster", "PauseButton", "GarageButton", "GoButton");
         Assert.Equal(new[] { true, false, false }, HeadLights());
         Assert.True(Active("LightImage1"));
         Assert.False(Active("LightImage3"));

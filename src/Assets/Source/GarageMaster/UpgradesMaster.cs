@@ -74,7 +74,7 @@ namespace Assets.Source.GarageMaster
         public void BuyUpgrade(int i)
         {
             Upgrade u = upgrades[i];
-            Assets.Source.DataControl.GameData.TruckData.UpgradesData data = dc.trucksData[dc.lastTruck].upgData;
+            Assets.Source.DataControl.GameData.TruckData.UpgradesData data = dc.trucksData[GarageMaster.instance.selectedTruck].upgData;
 
             dc.userCash -= upgPrices[u.level];
 

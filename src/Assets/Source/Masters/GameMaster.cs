@@ -128,6 +128,7 @@ namespace Assets.Source.Masters
             playerCar = (GameObject)Instantiate(ContentContainer.instance.trucksContent[index].prefab, pos, rot);
             cabinImage.sprite = ContentContainer.instance.trucksContent[index].cabin;
             LightMaster.instance.lights = playerCar.GetComponent<Lights>().lights;
+            LightMaster.instance.Reset();
 
             ApplyControlsType();
             ApplySpecs();

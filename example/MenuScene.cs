@@ -44,7 +44,7 @@ public static partial class Scenes
         // Rate us: the manager stays active, its window starts hidden.
         GameObject rate = Obj("RateUs", ui);
         RateUsManager rateUs = rate.AddComponent<RateUsManager>();
-        rateUs.rateUsUrl = "https://play.google.com/store/apps/details?id=com.example.truckdelivery";
+        rateUs.rateUsUrl = "https://play.google.com/store/apps/details?id=" + Application.bundleIdentifier;
         rateUs.feedbackEmail = "support@example.com";
         rateUs.ratingWindow = Obj("RatingWindow", rate.transform, Vector3.zero, false);
         Transform window = rateUs.ratingWindow.transform;

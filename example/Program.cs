@@ -15,5 +15,6 @@ public static class Program
         while ((line = Console.ReadLine()) != null && GameConsole.Run(line))
         {
         }
+        UnityEngine.EngineHost.Quit();
     }
 }

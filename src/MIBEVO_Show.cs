@@ -19,8 +19,7 @@ public class MIBEVO_Show : MonoBehaviour {
 	public float timer = 240f;
 	public bool show_on_timer;
 	/// <summary>
-	/// Seconds left before the timed interstitial; ShowNow sets it back to timer in non-debug
-	/// builds.
+	/// Seconds left before the timed interstitial; ShowNow sets it back to timer.
 	/// </summary>
 	private float timer_val;
 	/// <summary>
@@ -210,18 +209,18 @@ public class MIBEVO_Show : MonoBehaviour {
 
 	public void ShowNow()
 	{
+		if (show_on_timer) 
+		{
+			// The timer is reset before the availability check, so when no advert is ready the
+			// next attempt waits a full period.
+			timer_val = timer;
+		}
 		if (Debug.isDebugBuild) 
 		{
 			ShowFakeAd ("Interstitial");
 		} 
 		else 
 		{	
-			if (show_on_timer) 
-			{
-				// The timer is reset before the availability check, so when no advert is ready the
-				// next attempt waits a full period.
-				timer_val = timer;
-			}
 			if (HZInterstitialAd.IsAvailable())
 			{
 				HZInterstitialAd.Show();

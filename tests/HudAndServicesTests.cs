@@ -156,6 +156,8 @@ public class HudAndServicesTests : GameTest
         Assert.Null(Shown("FakeMessageText"));
         Run("wait 1.5");
         Assert.Equal("Interstitial", Shown("FakeMessageText"));
+        Run("call CloseButton OnPointerClick", "wait 1");
+        Assert.Null(Shown("FakeMessageText"));
     }
 
     [Fact]
@@ -204,6 +206,7 @@ public class HudAndServicesTests : GameTest
     [Fact]
     public void Job22_WindowButtonsStarsAndClickThrough()
     {
+        Boot(bundleIdentifier: "com.example.rated");
         var ratings = new List<int>();
         StarsManager.OnNewratingEventHandler rated = ratings.Add;
         StarsManager.onNewratingEvent += rated;
@@ -216,7 +219,7 @@ public class HudAndServicesTests : GameTest
         Assert.Equal(new[] { 2, 0 }, ratings);
 
         Run("call RateButton OnPointerClick");
-        Assert.Equal("https://play.google.com/store/apps/details?id=com.example.truckdelivery", EngineHost.LastUrl);
+        Assert.Equal("https://play.google.com/store/apps/details?id=com.example.rated", EngineHost.LastUrl);
         Run("call EmailButton OnPointerClick");
         Assert.Equal("mailto:support@example.com", EngineHost.LastUrl);
         Run("call CloseRatingButton OnPointerClick");
@@ -328,10 +331,11 @@ public class HudAndServicesTests : GameTest
         NewGame();
         foreach (Type master in Masters)
         {
-            UnityEngine.Object.Instantiate(GameObject.Find(master.Name));
-            Run("call " + master.Name + "(Clone) singleton");
+            Component first = (Component)master.GetField("instance").GetValue(null);
+            UnityEngine.Object.Instantiate(first.gameObject);
             Assert.Null(GameObject.Find(master.Name + "(Clone)"));
             Assert.NotNull(GameObject.Find(master.Name));
+            Assert.Same(first, master.GetField("instance").GetValue(null));
         }
     }
 }

@@ -282,6 +282,19 @@ public class WorldAndMissionTests : GameTest
         Assert.InRange(Vector3.Distance(rear, Position("DenverConnector")), 0, 0.01);
     }
 
+    // Job 3: quitting the start ends the scene, which saves the data.
+    [Fact]
+    public void Quit_SavesTheData()
+    {
+        Environment.SetEnvironmentVariable("TRUCK_DATA_PATH", dataPath);
+        Console.SetIn(new StringReader("call DENVER LocationClick\nwait 0.1\nenter MissionPointDenver1\ncall MissionButton1 OnPointerClick\n"
+            + "call TruckConditionMaster Crash 1\nquit\n"));
+        Program.Main();
+        Environment.SetEnvironmentVariable("TRUCK_DATA_PATH", null);
+
+        Assert.Equal(1300, DataSerializer.ReadFromBinaryFile<DataContainer.GameDataObject>(Path.Combine(dataPath, "GameData.dat")).userCash);
+    }
+
     // Job 3: an unreadable save is replaced by the current values; XML round trip; a binary file
     // naming a type outside the game's own and simple ones is refused.
     [Fact]

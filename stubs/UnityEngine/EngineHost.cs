@@ -55,6 +55,12 @@ namespace UnityEngine
 
         public static void Start() { LoadScene(0); }
 
+        // The player quits: every object of the scene, kept ones too, is destroyed.
+        public static void Quit()
+        {
+            foreach (GameObject root in SceneObjects().Where(g => g.transform.parent == null).ToList()) DestroyNow(root);
+        }
+
         internal static void LoadScene(int index)
         {
             if (index < 0 || index >= scenes.Count) { Debug.LogError("Scene " + index + " is not in the build"); return; }

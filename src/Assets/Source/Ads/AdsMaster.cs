@@ -9,7 +9,7 @@ namespace Assets.Source.Ads
 		public bool showOnStart;
 
 		void Awake () {
-			instance = this;
+			singleton();
 		}
 
 		// Use this for initialization

@@ -22,7 +22,7 @@ namespace Assets.Source.GarageMaster
 
         void Awake()
         {
-            instance = this;
+            singleton();
         }
 
         void Start()

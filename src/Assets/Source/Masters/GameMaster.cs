@@ -43,7 +43,7 @@ namespace Assets.Source.Masters
 
         void Awake()
         {
-            instance = this;
+            singleton();
         }
 
         void Update()

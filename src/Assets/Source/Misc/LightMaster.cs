@@ -14,7 +14,7 @@ namespace Assets.Source.Misc
 
         void Awake()
         {
-            instance = this;
+            singleton();
         }
 
         public void ChangeLight()

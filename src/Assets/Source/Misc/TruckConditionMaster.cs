@@ -31,7 +31,7 @@ namespace Assets.Source.Misc
 
         void Awake()
         {
-            instance = this;
+            singleton();
         }
 
         void Start()

@@ -43,7 +43,7 @@ namespace Assets.Source.Missions
 
         void Awake()
         {
-            instance = this;
+            singleton();
             InitLocationName();
         }
 

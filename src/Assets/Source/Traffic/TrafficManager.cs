@@ -24,7 +24,7 @@ namespace Assets.Source.Traffic
 
         void Awake()
         {
-            instance = this;
+            singleton();
         }
         void Update()
         {

@@ -18,8 +18,7 @@ namespace Assets.Source.WorldMaster
     {
 
         /// <summary>
-        /// Awake assigns this unconditionally, so it does not go through the duplicate check in
-        /// singleton().
+        /// Awake registers this through the duplicate check in singleton().
         /// </summary>
         public static TilesMaster instance;
 
@@ -52,7 +51,7 @@ namespace Assets.Source.WorldMaster
 
         void Awake()
         {
-            instance = this;
+            singleton();
         }
         void Update()
         {

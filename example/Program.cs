@@ -8,6 +8,8 @@ public static class Program
     public static void Main()
     {
         string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+        string seed = Environment.GetEnvironmentVariable("TRUCK_RANDOM_SEED");
+        if (seed != null) UnityEngine.EngineHost.SeedRandom(int.Parse(seed));
         GameConsole.Boot(Environment.GetEnvironmentVariable("TRUCK_DATA_PATH") ?? Path.Combine(home, ".truck-delivery"),
             Environment.GetEnvironmentVariable("TRUCK_BUNDLE_ID") ?? "com.example.truckdelivery",
             Environment.GetEnvironmentVariable("TRUCK_DEVELOPMENT_BUILD") != "0");

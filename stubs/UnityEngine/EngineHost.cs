@@ -37,6 +37,9 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { pressed.Add(key); }
 
+        // The same seed draws the same random numbers, run after run.
+        public static void SeedRandom(int seed) { Random.rng = new System.Random(seed); }
+
         // Other stand-ins forget their state here too.
         internal static event Action Resetting;
 

@@ -36,7 +36,7 @@ public class FlashBar : MonoBehaviour
             else
             {
                 timer -= Time.deltaTime;
-                thisIm.color = Color.Lerp(colorFlash, startColor, timer / .6f);
+                thisIm.color = Color.Lerp(startColor, colorFlash, timer / .6f);
                 if (timer <= 0)
                 {
                     up = true;

@@ -21,7 +21,7 @@ public class InfoPanel : MonoBehaviour
         if (mm.inMission)
         {
             GetComponent<Button>().interactable = true;
-            cityNameText.text = dc.missions[dc.currentMission].finishCity.location.ToString();
+            cityNameText.text = mm.locationName[dc.missions[dc.currentMission].finishCity.location];
             distText.text = MissionMaster.instance.DistanceCounter().ToString("F") + " KM";
         }
         else

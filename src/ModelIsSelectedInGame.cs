@@ -5,11 +5,12 @@ public class ModelIsSelectedInGame : MonoBehaviour
 {
     private Button button;
     public event System.Action ModelIsSelected;
+    private UnityEngine.Events.UnityAction broadcast = () => Messenger.Broadcast("MODEL_IS_SELECTED_IN_GAME");
     void Awake()
     {
         button = GetComponent<Button>();
-        button.onClick.AddListener(() => Messenger.Broadcast("MODEL_IS_SELECTED_IN_GAME"));
+        button.onClick.AddListener(broadcast);
     }
-    void OnDestroy() { button.onClick.RemoveListener(() => Messenger.Broadcast("MODEL_IS_SELECTED_IN_GAME")); }
+    void OnDestroy() { button.onClick.RemoveListener(broadcast); }
 
 }

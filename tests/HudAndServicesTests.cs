@@ -125,7 +125,7 @@ public class HudAndServicesTests : GameTest
         Assert.Null(GameObject.Find("TargetArrow"));
 
         Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick", "wait 0.02");
-        Assert.Equal("KANSASCITY", Shown("InfoCityText"));
+        Assert.Equal("KANSAS-CITY", Shown("InfoCityText"));
         Assert.EndsWith(" KM", Shown("InfoDistText"));
         // The arrow, put to the right of its target (the road's start at z 200), turns to face -x.
         GameObject.Find("TargetArrow").transform.position = new Vector3(300, 8, 200);
@@ -244,7 +244,7 @@ public class HudAndServicesTests : GameTest
         Assert.Equal("http://publisher-three.example/privacy/", EngineHost.LastUrl);
         Run("call VkButton OnPointerClick");
         Assert.Equal("http://vkontakte.ru/share.php?url=https://play.google.com/store/apps/details?id=com.blockygames.trucks"
-            + "&title=Truck Delivery&description=Deliver cargo between the cities of America", EngineHost.LastUrl);
+            + "&title=Truck%20Delivery&description=Deliver%20cargo%20between%20the%20cities%20of%20America", EngineHost.LastUrl);
         Boot(bundleIdentifier: "com.example.truckdelivery");
         Run("wait 0.02", "call PrivacyButton OnPointerClick");
         Assert.Equal("", EngineHost.LastUrl);

@@ -42,10 +42,10 @@ public class TruckAndGarageTests : GameTest
     public void Job09_CrashCostsCargoDamageOnlyInAMission()
     {
         NewGame();
-        Run("call TruckConditionMaster Crash 10");
+        Run("call TruckConditionMaster Crash 10", "wait 1.1");
         Assert.Equal(1500, Data.userCash);
         Assert.Equal(90, Condition.healthCurrent);
-        Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick", "call TruckConditionMaster Crash 10", "wait 0.02");
+        Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick", "call TruckConditionMaster Crash 10", "wait 0.02", "call TruckConditionMaster Crash 10");
         Assert.Equal(1300, Data.userCash);
         Assert.Equal(80, Condition.healthCurrent);
         Assert.Equal("CARGO DAMAGE", Shown("PopupMessage"));
@@ -91,7 +91,7 @@ public class TruckAndGarageTests : GameTest
     public void Job10_HealthOrCashBelowZeroLoses()
     {
         NewGame();
-        Run("call TruckConditionMaster Crash 100", "wait 0.1");
+        Run("call TruckConditionMaster Crash 100", "wait 1.1");
         Assert.Null(Shown("LoseScreenTitle"));
         Run("call TruckConditionMaster Crash 1", "wait 0.02");
         Assert.Equal("GAME OVER", Shown("LoseScreenTitle"));
@@ -109,7 +109,8 @@ public class TruckAndGarageTests : GameTest
     public void Job11_Garage()
     {
         NewGame();
-        Click("PauseButton", "GarageButton");
+        Run("call TruckConditionMaster Crash 30");
+        Click("PauseButton", "SaveButton", "GarageButton");
         Assert.True(Vector3.Distance(new Vector3(3000, 4, -3012), Camera.main.transform.position) < 0.01f);
         Assert.Equal("HEALTH: 100", Shown("TruckHealthText"));
         Click("NextTruckButton");
@@ -121,6 +122,7 @@ public class TruckAndGarageTests : GameTest
         Run("wait 0.1");
         Assert.Equal("Truck2(Clone)", GameMaster.instance.playerCar.name);
         Assert.Equal(120, Controller.maxspeed);
+        Assert.Equal(Data.trucksData[1].health, Condition.healthCurrent);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Active("GaragePanel"));
         Boot();
@@ -179,9 +181,9 @@ public class TruckAndGarageTests : GameTest
         Click("PauseButton", "GarageButton", "CapacityUpgradeButton", "CapacityUpgradeButton");
         Assert.Equal(500, Data.userCash);
         Assert.Equal("LEVEL 2", Shown("CapacityLevelText"));
-        Data.userCash = 9000; // what three deliveries would earn
+        Data.userCash = 14000; // what five deliveries would earn
         Run("call GaragePanel UpdateInfo");
-        Click("CapacityUpgradeButton", "CapacityUpgradeButton", "CapacityUpgradeButton");
+        Click("CapacityUpgradeButton", "CapacityUpgradeButton", "CapacityUpgradeButton", "CapacityUpgradeButton");
         Assert.Equal(0, Data.userCash);
         Assert.Equal("MAX", Shown("CapacityLevelText"));
         Assert.False(Active("CapacityUpgradeButton"));
@@ -277,6 +279,38 @@ public class TruckAndGarageTests : GameTest
         float z = Car.transform.position.z;
         Run("move 40 0 240", "wait 3");
         Assert.True(Car.transform.position.z > z + 5, "car at " + Car.transform.position + ", stopped at " + z);
+    }
+
+    [Fact]
+    public void Job14_ACarWaitsAtAnActionNodeAndOneBehindAStoppedCarStops()
+    {
+        NewGame();
+        Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "move 60 0 250", "wait 1");
+        AI ai = Car.GetComponent<AI>(), follower = TrafficManager.instance.carPool[1].GetComponent<AI>();
+        ai.curNode.GetComponent<Waypoint>().actionNode = true;
+        Car.transform.position = ai.curNode.transform.position;
+        Run("move 60 0 1150", "wait 2.5");
+        Assert.Equal(0, ai.speed);
+
+        follower.transform.position = Car.transform.position - 10 * Car.transform.forward;
+        follower.transform.rotation = Car.transform.rotation;
+        follower.curNode = ai.curNode;
+        follower.gameObject.SetActive(true);
+        Run("wait 0.02");
+        Assert.Equal(0, follower.speed);
+    }
+
+    [Fact]
+    public void Job14_ACarTurnsBackAtANodeThatLeadsNowhere()
+    {
+        NewGame();
+        Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "move 60 0 250", "wait 1");
+        AI ai = Car.GetComponent<AI>();
+        GameObject back = ai.preNode;
+        ai.curNode.GetComponent<Waypoint>().possibleNodes = new GameObject[0];
+        Car.transform.position = ai.curNode.transform.position;
+        Run("move 60 0 1150", "wait 0.02");
+        Assert.Equal(back, ai.curNode);
     }
 
     [Fact]

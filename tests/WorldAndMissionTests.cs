@@ -135,7 +135,7 @@ public class WorldAndMissionTests : GameTest
         Assert.False(Shows("MissionPointDenver1") || Shows("MissionPointDenver2"));
         Assert.Equal("RoadTile1Rear", MissionMaster.instance.targetArrow.target.name);
         Assert.True(Shows("TargetArrow"));
-        Assert.Equal("KANSASCITY", Shown("InfoCityText"));
+        Assert.Equal("KANSAS-CITY", Shown("InfoCityText"));
         Assert.Equal("3.48 KM", Shown("InfoDistText")); // 171 m from the spawn point to the gate, then 3608 m less 304 m
 
         Run("enter RoadTile1", "move 0 0 1000", "wait 0.1");

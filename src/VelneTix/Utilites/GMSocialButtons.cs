@@ -52,11 +52,11 @@ namespace VelneTix.Utilites
 			// Title and description are added only when they are non-empty.
 			if (!string.IsNullOrEmpty(title)) 
 			{
-				url+="&title="+title;
+				url+="&title="+System.Uri.EscapeDataString(title);
 			}
 			if (!string.IsNullOrEmpty(description)) 
 			{
-				url+="&description="+description;
+				url+="&description="+System.Uri.EscapeDataString(description);
 			}
 
 			return url;

@@ -69,7 +69,7 @@ namespace Assets.Source.GarageMaster
 
             Rigidbody rb = currentTruck.GetComponent<Rigidbody>();
             rb.constraints = RigidbodyConstraints.FreezePositionX;
-            rb.constraints = RigidbodyConstraints.FreezePositionZ;
+            rb.constraints |= RigidbodyConstraints.FreezePositionZ;
 
             MonoBehaviour[] scripts = currentTruck.GetComponents<MonoBehaviour>();
             foreach(MonoBehaviour m in scripts)

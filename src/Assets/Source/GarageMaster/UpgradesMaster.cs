@@ -56,7 +56,7 @@ namespace Assets.Source.GarageMaster
                 u.level = value;
                 u.levelText.text = "LEVEL " + value;
 
-                if (value < upgPrices.Length - 1)
+                if (value < upgPrices.Length)
                 {
                     u.priceText.text = upgPrices[value].ToString();
                     u.buyButton.gameObject.SetActive(true);

@@ -265,8 +265,8 @@ namespace Assets.Source.Masters
 
             TruckConditionMaster.instance.healthMax = TruckConditionMaster.instance.healthCurrent = currenTruck.health;
             
-            //..check if game was loaded, set currents values from file
-            if (DataContainer.instance.loadGame)
+            //..check if game was loaded, set currents values from file when spawning
+            if (DataContainer.instance.loadGame && !init)
             {
                 TruckConditionMaster.instance.healthCurrent = DataContainer.instance.health;
             }
@@ -279,8 +279,8 @@ namespace Assets.Source.Masters
             controller.engineTorque += data.engine * controller.engineTorque * .05f;
             TruckConditionMaster.instance.fuelMax = TruckConditionMaster.instance.fuelCurrent = 100 + data.fuel * 100 * 0.05f;
                         
-            //..if game was loaded, set current value from file
-            if (DataContainer.instance.loadGame)
+            //..if game was loaded, set current value from file when spawning
+            if (DataContainer.instance.loadGame && !init)
             {
                 TruckConditionMaster.instance.fuelCurrent = DataContainer.instance.fuel;
             }

@@ -104,6 +104,7 @@ namespace Assets.Source.Misc
         public void Crash(float damage)
         {
             if (_crashTimeout > 0) return;
+            _crashTimeout = 1f;
 
             if (MissionMaster.instance.inMission)
             {

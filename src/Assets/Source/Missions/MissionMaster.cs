@@ -39,7 +39,7 @@ namespace Assets.Source.Missions
         Road missionRoad;
         bool inverse = false;
 
-        Dictionary<DataContainer.Location, string> locationName;
+        public Dictionary<DataContainer.Location, string> locationName;
 
         void Awake()
         {
@@ -252,7 +252,7 @@ namespace Assets.Source.Missions
 
             if (inMission)
             {
-                curCityNameText.text = dc.missions[dc.currentMission].finishCity.location.ToString();
+                curCityNameText.text = locationName[dc.missions[dc.currentMission].finishCity.location];
                 curRewardText.text = dc.missions[dc.currentMission].reward.ToString();
                 curCargoText.text = dc.missions[dc.currentMission].cargoType;
                 curDistText.text = dc.missions[dc.currentMission].distance.ToString("F") + " KM";

@@ -50,7 +50,7 @@ namespace Assets.Source.Traffic
                         speed = hit.collider.GetComponent<AI>().speed - 1;
                         if (speed < 0f)
                         {
-                            speed = 1f;
+                            speed = 0f;
                         }
                         playerInFront = true;
                     }
@@ -156,6 +156,7 @@ namespace Assets.Source.Traffic
                 gameObject.SetActive(false);
                 return preNode;
             }
+            if (possibleNodes.Length == 0) possibleNodes = new[] { preNode };
             while (newNode == null && maxTry-- > 0)
             {
                 newNode = possibleNodes[Random.Range(0, possibleNodes.Length)];
@@ -192,8 +193,10 @@ namespace Assets.Source.Traffic
         IEnumerator DoAction()
         {
             speed = 0;
+            waitForMove = true;
             yield return new WaitForSeconds(Random.Range(3, 12));
             speed = 2;
+            waitForMove = false;
         }
     }
 }

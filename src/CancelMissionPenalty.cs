@@ -7,7 +7,7 @@ public class CancelMissionPenalty : MonoBehaviour {
 	public Text penaltyText;
 
 	void OnEnable () {
-		string penalty = (Mathf.RoundToInt((DataContainer.instance.missions[DataContainer.instance.currentMission].reward * 0.1f)).ToString());
+		string penalty = Mathf.RoundToInt(DataContainer.instance.missions[DataContainer.instance.currentMission].reward * 0.1f).ToString();
 		penaltyText.text = "IF YOU CANCEL YOUR JOB, PENALTY OF " + penalty + " WILL BE APPLIED.";
 	}
 }

@@ -18,7 +18,6 @@ public class DayNight : MonoBehaviour
         dirLight = GetComponent<Light>();
         toDay = true;
         colorTimer = 300;
-        toDay = true;
     }
 
     public void ChangeDayTime(bool day, float timer)

@@ -33,7 +33,7 @@ public class MapMaster : MonoBehaviour
             }
 
             //..get ratio thru all tiles in road
-            float ratio = 1 - (((float)tilesCount) / ((float)maxTiles));
+            float ratio = 1 - (float)tilesCount / maxTiles;
 
             //..set player mark
             playerMark.localPosition = ((startC.mapPoint.localPosition - finishC.mapPoint.localPosition) * ratio) + finishC.mapPoint.localPosition;

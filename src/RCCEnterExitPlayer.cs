@@ -41,7 +41,7 @@ public class RCCEnterExitPlayer : MonoBehaviour
 		{
 			// For example, on a 1920x1080 screen the label sits at about (790, 309) and is always
 			// 800 by 100 pixels.
-			GUI.Label(new Rect(Screen.width - (Screen.width / 1.7f), (Screen.height - Screen.height / 1.4f), (800), (100)), "Press ''E'' key to Get In");
+			GUI.Label(new Rect(Screen.width - Screen.width / 1.7f, Screen.height - Screen.height / 1.4f, 800, 100), "Press ''E'' key to Get In");
 		}
 	}
 }

@@ -64,8 +64,7 @@ namespace VelneTix.Utilites
 
 		string GetFacebookURL ()
 		{
-			string url = "http://m.facebook.com/sharer.php?u="+ ANDROID_URL_CONSTANT_PART + bundle;			
-			return url;
+			return "http://m.facebook.com/sharer.php?u="+ ANDROID_URL_CONSTANT_PART + bundle;
 		}
 
 		string GetPrivacyURL()

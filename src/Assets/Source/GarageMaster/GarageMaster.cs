@@ -40,7 +40,7 @@ namespace Assets.Source.GarageMaster
 
             if (buyButton.gameObject.activeSelf)
             {
-                buyButton.interactable = (dc.userCash >= data.price) ? true : false;
+                buyButton.interactable = dc.userCash >= data.price;
                 buyButton.GetComponentInChildren<Text>().text = data.price.ToString();
             }
 

@@ -60,7 +60,7 @@ namespace Assets.Source.GarageMaster
                 {
                     u.priceText.text = upgPrices[value].ToString();
                     u.buyButton.gameObject.SetActive(true);
-                    u.buyButton.interactable = (dc.userCash >= upgPrices[value]) ? true : false; //..disable button if no enough money
+                    u.buyButton.interactable = dc.userCash >= upgPrices[value]; //..disable button if no enough money
                 }
                 else
                 {

@@ -50,7 +50,7 @@ namespace Assets.Source.Utilities
                 var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
                 using (XmlReader reader = XmlReader.Create(stream, settings))
                 {
-                    return (T)(object)xmlFormatter.Deserialize(reader);
+                    return (T)xmlFormatter.Deserialize(reader);
                 }
             }
         }

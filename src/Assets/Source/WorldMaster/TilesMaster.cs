@@ -218,8 +218,7 @@ namespace Assets.Source.WorldMaster
                 }
             }
 
-            TilesSavedData s = new TilesSavedData(city, ind, pos, rot, roadInd);
-            return s;
+            return new TilesSavedData(city, ind, pos, rot, roadInd);
         }
 
 
@@ -371,13 +370,11 @@ namespace Assets.Source.WorldMaster
             }
             public Vector3 getPos()
             {
-                Vector3 vec = new Vector3(pos[0], pos[1], pos[2]);
-                return vec;
+                return new Vector3(pos[0], pos[1], pos[2]);
             }
             public Quaternion getRot()
             {
-                Quaternion quat = new Quaternion(rot[0], rot[1], rot[2], rot[3]);
-                return quat;
+                return new Quaternion(rot[0], rot[1], rot[2], rot[3]);
             }
         }
 

@@ -5,7 +5,7 @@ public class ModelIsSelectedInGame : MonoBehaviour
 {
     private Button button;
     public event System.Action ModelIsSelected;
-    private UnityEngine.Events.UnityAction broadcast = () => Messenger.Broadcast("MODEL_IS_SELECTED_IN_GAME");
+    private UnityEngine.Events.UnityAction broadcast = () => Messenger.Broadcast(GarageEvents.MODEL_IS_SELECTED_IN_GAME);
     void Awake()
     {
         button = GetComponent<Button>();

@@ -9,9 +9,9 @@ public class TargetArrow : MonoBehaviour
     {
         if (target == null) return;
 
-        Quaternion go = Quaternion.LookRotation(transform.position - target.position, Vector3.down);
-        go.x = 0;
-        go.z = 0;
-        transform.rotation = go;
+        Quaternion rotation = Quaternion.LookRotation(transform.position - target.position, Vector3.down);
+        rotation.x = 0;
+        rotation.z = 0;
+        transform.rotation = rotation;
     }
 }

@@ -185,9 +185,9 @@ namespace Assets.Source.Missions
 
             DataContainer dc = DataContainer.instance;
 
-            TrailerMaster[] tm = GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>(true);
+            TrailerMaster[] trailers = GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>(true);
 
-            foreach (var t in tm)
+            foreach (var t in trailers)
             {
                 if (System.Array.IndexOf(t.cargoTypes, dc.missions[dc.currentMission].cargoType) != -1)
                 {
@@ -199,9 +199,9 @@ namespace Assets.Source.Missions
 
         void RemoveTrailer()
         {
-            TrailerMaster[] tm = GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>();
+            TrailerMaster[] trailers = GameMaster.instance.playerCar.GetComponentsInChildren<TrailerMaster>();
 
-            foreach (var t in tm)
+            foreach (var t in trailers)
             {
                 t.gameObject.SetActive(false);
             }

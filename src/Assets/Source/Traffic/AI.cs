@@ -38,7 +38,7 @@ namespace Assets.Source.Traffic
             // AI Collider front from my car
             RaycastHit[] hitsAhead = Physics.RaycastAll(new Vector3(transform.position.x, transform.position.y + 1f, transform.position.z), transform.forward, 15f);
 
-            bool playerInFront = false;
+            bool carInFront = false;
             foreach (RaycastHit hit in hitsAhead)
             {
                 // if it is not my collider
@@ -52,16 +52,16 @@ namespace Assets.Source.Traffic
                         {
                             speed = 0f;
                         }
-                        playerInFront = true;
+                        carInFront = true;
                     }
                 }
                 if (hit.collider.CompareTag("Player") || hit.collider.CompareTag("Trailer"))
                 {
                     speed = 0f;
-                    playerInFront = true;
+                    carInFront = true;
                 }
             }
-            if (!playerInFront && speed != defSpeed && !waitForMove)
+            if (!carInFront && speed != defSpeed && !waitForMove)
             {
                 waitForMove = true;
                 StartCoroutine(MoveCar());

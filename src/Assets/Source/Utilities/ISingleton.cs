@@ -1,5 +1,5 @@
 /*
- * Contract for single-instance components; TilesMaster keeps the first instance and destroys later
+ * Contract for single-instance components: each keeps the first instance and destroys later
  * duplicates.
  */
 using UnityEngine;

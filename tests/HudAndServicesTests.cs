@@ -1,4 +1,4 @@
-// Jobs 18 to 26 of jobs.md: controls, map, HUD, adverts, rate us, links, messages, car tools, one of each master.
+// Controls, map, HUD, adverts, rate us, links, messages, car tools, one of each master.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +33,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job18_Controls()
+    public void Controls()
     {
         Run("call DENVER LocationClick", "wait 0.1", "call ARROW OnPointerClick");
         Assert.Equal(DataContainer.ControlTypes.ARROW, DataContainer.instance.controlType);
@@ -42,7 +42,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job18_TypeChosenInMenuIsAppliedAndWheelTurnsTiltOff()
+    public void TypeChosenInMenuIsAppliedAndWheelTurnsTiltOff()
     {
         Run("call GYRO OnPointerClick");
         NewGame();
@@ -53,7 +53,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job19_Map()
+    public void Map()
     {
         NewGame();
         Run("enter Denver", "wait 0.1");
@@ -63,7 +63,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job19_OnTheRoadTheMarkSitsAsFarAlongAsTheActiveTile()
+    public void OnTheRoadTheMarkSitsAsFarAlongAsTheActiveTile()
     {
         NewGame();
         Vector3 denver = MapPoint("Denver"), kansasCity = MapPoint("KansasCity");
@@ -75,7 +75,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job20_Hud()
+    public void Hud()
     {
         NewGame();
         Run("enter Denver");
@@ -91,7 +91,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job20_BarFlashesWhileAskedAndSoundsFollowTheButtons()
+    public void BarFlashesWhileAskedAndSoundsFollowTheButtons()
     {
         NewGame();
         Image bar = GameObject.Find("FlashBar").GetComponent<Image>();
@@ -116,7 +116,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job20_ArrowInfoPanelAndPenaltyFollowTheMission()
+    public void ArrowInfoPanelAndPenaltyFollowTheMission()
     {
         NewGame();
         Run("enter Denver", "call InfoPanel OnPointerClick");
@@ -138,7 +138,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job21_Adverts()
+    public void Adverts()
     {
         NewGame();
         Assert.Equal("Interstitial", Shown("FakeMessageText"));
@@ -149,7 +149,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job21_TimerShowsAnAdvertAfterItsPeriod()
+    public void TimerShowsAnAdvertAfterItsPeriod()
     {
         // In the Menu: the first-run advert is closed, the timer is 240 s.
         Run("call CloseButton OnPointerClick", "wait 239");
@@ -161,7 +161,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job21_ReleaseInterstitialKeepsThePauseRestoresTimeAndSoundAndFetchesAgain()
+    public void ReleaseInterstitialKeepsThePauseRestoresTimeAndSoundAndFetchesAgain()
     {
         Boot(developmentBuild: false);
         NewGame();
@@ -181,7 +181,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job21_ReleaseRewardedResultsArePassedOnAndFetchedAgain()
+    public void ReleaseRewardedResultsArePassedOnAndFetchedAgain()
     {
         Boot(developmentBuild: false);
         int completed = 0;
@@ -193,7 +193,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job22_RateUs()
+    public void RateUs()
     {
         Run("call ShowRatingButton OnPointerClick", "wait 0.02");
         Assert.NotNull(GameObject.Find("RatingWindow"));
@@ -204,7 +204,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job22_WindowButtonsStarsAndClickThrough()
+    public void WindowButtonsStarsAndClickThrough()
     {
         Boot(bundleIdentifier: "com.example.rated");
         var ratings = new List<int>();
@@ -228,7 +228,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job23_Links()
+    public void Links()
     {
         Run("wait 0.02", "call MoreGamesButton OnPointerClick");
         Assert.Equal("https://play.google.com/store/apps/developer?id=Example", EngineHost.LastUrl);
@@ -237,7 +237,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job23_PrivacyPageByTheBundlesFirst15CharactersAndTheVkShare()
+    public void PrivacyPageByTheBundlesFirst15CharactersAndTheVkShare()
     {
         Boot(bundleIdentifier: "com.blockygames.trucks");
         Run("wait 0.02", "call PrivacyButton OnPointerClick");
@@ -251,7 +251,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job24_ModelButtonBroadcasts()
+    public void ModelButtonBroadcasts()
     {
         int selected = 0;
         Action onSelected = () => selected++;
@@ -263,7 +263,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job24_EachArityCallsItsListenersPassesReturnsAndRequiresAListener()
+    public void EachArityCallsItsListenersPassesReturnsAndRequiresAListener()
     {
         string e = "JOB24-" + Guid.NewGuid(), got = "";
         const MessengerMode req = MessengerMode.REQUIRE_LISTENER;
@@ -299,7 +299,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job25_GetInPrompt()
+    public void GetInPrompt()
     {
         NewGame();
         Actor actor = GameMaster.instance.playerCar.AddComponent<Actor>();
@@ -312,7 +312,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job25_FixedCamLooksAtTheTruckAndRReloadsTheSceneWithItsObjectsPlacedOnce()
+    public void FixedCamLooksAtTheTruckAndRReloadsTheSceneWithItsObjectsPlacedOnce()
     {
         NewGame();
         Transform cam = GameObject.Find("FixedCam").transform, truck = GameMaster.instance.playerCar.transform;
@@ -326,7 +326,7 @@ public class HudAndServicesTests : GameTest
     }
 
     [Fact]
-    public void Job26_OneOfEachMaster()
+    public void OneOfEachMaster()
     {
         NewGame();
         foreach (Type master in Masters)

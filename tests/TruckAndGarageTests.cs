@@ -1,4 +1,4 @@
-// Jobs 9 to 17 of jobs.md: truck condition, lose and restart, garage, upgrades, speed limit,
+// Truck condition, lose and restart, garage, upgrades, speed limit,
 // traffic, day and night, headlights, pause/save/menu. A new game starts in Denver with 1500 cash.
 using System.Linq;
 using Assets.Source.DataControl.GameData;
@@ -20,7 +20,7 @@ public class TruckAndGarageTests : GameTest
     void Click(params string[] buttons) => Run(buttons.Select(b => "call " + b + " OnPointerClick").ToArray());
 
     [Fact]
-    public void Job09_TruckCondition()
+    public void TruckCondition()
     {
         NewGame();
         Run("wait 8", "call TruckConditionMaster Crash 30", "wait 0.02");
@@ -39,7 +39,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job09_CrashCostsCargoDamageOnlyInAMission()
+    public void CrashCostsCargoDamageOnlyInAMission()
     {
         NewGame();
         Run("call TruckConditionMaster Crash 10", "wait 1.1");
@@ -53,7 +53,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job09_StationsRefuseWhenFullOrShortOfCash()
+    public void StationsRefuseWhenFullOrShortOfCash()
     {
         NewGame();
         Run("enter RepairStationDenver");
@@ -71,7 +71,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job10_LoseAndRestart()
+    public void LoseAndRestart()
     {
         NewGame();
         Run("wait 1", "enter GasStationDenver");
@@ -88,7 +88,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job10_HealthOrCashBelowZeroLoses()
+    public void HealthOrCashBelowZeroLoses()
     {
         NewGame();
         Run("call TruckConditionMaster Crash 100", "wait 1.1");
@@ -106,7 +106,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job11_Garage()
+    public void Garage()
     {
         NewGame();
         Run("call TruckConditionMaster Crash 30");
@@ -130,7 +130,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job11_TruckListWrapsBothWaysAndALockedTruckNeedsTheCash()
+    public void TruckListWrapsBothWaysAndALockedTruckNeedsTheCash()
     {
         NewGame();
         Click("PauseButton", "GarageButton", "PrevTruckButton");
@@ -147,7 +147,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job11_ChosenTruckKeepsTheControlsAndTheMissionTrailer()
+    public void ChosenTruckKeepsTheControlsAndTheMissionTrailer()
     {
         NewGame();
         Run("enter MissionPointDenver1", "call MissionButton1 OnPointerClick");
@@ -159,7 +159,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job12_Upgrades()
+    public void Upgrades()
     {
         NewGame();
         Click("PauseButton", "GarageButton");
@@ -175,7 +175,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job12_UpgradeNeedsTheCashAndShowsMaxAtTheTop()
+    public void UpgradeNeedsTheCashAndShowsMaxAtTheTop()
     {
         NewGame();
         Click("PauseButton", "GarageButton", "CapacityUpgradeButton", "CapacityUpgradeButton");
@@ -191,7 +191,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job12_UpgradeIsBoughtForTheTruckTheGarageShows()
+    public void UpgradeIsBoughtForTheTruckTheGarageShows()
     {
         NewGame();
         Click("PauseButton", "GarageButton", "NextTruckButton", "FuelUpgradeButton");
@@ -201,7 +201,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job13_SpeedLimit()
+    public void SpeedLimit()
     {
         NewGame();
         Run("enter SpeedLimitZone", "set player speed 61", "wait 5");
@@ -213,7 +213,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job13_SlowingDownStartsTheTimerAgainAndTrafficTakesHighwaySpeedOutside()
+    public void SlowingDownStartsTheTimerAgainAndTrafficTakesHighwaySpeedOutside()
     {
         NewGame();
         Run("enter SpeedLimitZone", "set player speed 70", "wait 5", "set player speed 60", "wait 1");
@@ -229,7 +229,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job14_Traffic()
+    public void Traffic()
     {
         NewGame();
         Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut");
@@ -241,7 +241,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job14_CarsSpawnFarOffStopForTheTruckAndGoBackToThePoolWhenFar()
+    public void CarsSpawnFarOffStopForTheTruckAndGoBackToThePoolWhenFar()
     {
         NewGame();
         Run("move 5 0 150", "wait 2.1", "enter TrafficSphere RoadTile1RearRightOut");
@@ -258,7 +258,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job14_CarsHiddenForTheirHeightLeaveRoomForNewOnes()
+    public void CarsHiddenForTheirHeightLeaveRoomForNewOnes()
     {
         NewGame();
         Run("move 5 0 350", "wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "wait 6.1");
@@ -270,7 +270,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job14_ACarPooledWhileItWaitsToDriveOnDrivesOnWhenUsedAgain()
+    public void ACarPooledWhileItWaitsToDriveOnDrivesOnWhenUsedAgain()
     {
         NewGame();
         Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "move 5 0 212", "wait 0.5", "move 40 0 230", "wait 0.1", "move 60 0 -500", "wait 0.1");
@@ -282,7 +282,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job14_ACarWaitsAtAnActionNodeAndOneBehindAStoppedCarStops()
+    public void ACarWaitsAtAnActionNodeAndOneBehindAStoppedCarStops()
     {
         NewGame();
         Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "move 60 0 250", "wait 1");
@@ -301,7 +301,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job14_ACarTurnsBackAtANodeThatLeadsNowhere()
+    public void ACarTurnsBackAtANodeThatLeadsNowhere()
     {
         NewGame();
         Run("wait 2.1", "enter TrafficSphere RoadTile1RearRightOut", "move 60 0 250", "wait 1");
@@ -314,7 +314,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job15_DayAndNight()
+    public void DayAndNight()
     {
         NewGame();
         DayNight dayNight = GameMaster.instance.dayNightCont;
@@ -329,7 +329,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job15_DayTimeSavedAndRestored()
+    public void DayTimeSavedAndRestored()
     {
         NewGame();
         Run("wait 100");
@@ -341,7 +341,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job16_Headlights()
+    public void Headlights()
     {
         NewGame();
         Assert.Equal(new[] { true, false, false }, HeadLights());
@@ -352,7 +352,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job16_LightModesWrapRound()
+    public void LightModesWrapRound()
     {
         NewGame();
         Click("LightMaster", "LightMaster", "LightMaster");
@@ -361,7 +361,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job16_ATruckChangeGoesBackToTheFirstMode()
+    public void ATruckChangeGoesBackToTheFirstMode()
     {
         NewGame();
         Click("LightMaster", "LightMaster", "PauseButton", "GarageButton", "GoButton");
@@ -371,7 +371,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job17_PauseStopsTimeAndHidesTheHud()
+    public void PauseStopsTimeAndHidesTheHud()
     {
         NewGame();
         Click("PauseButton");
@@ -388,7 +388,7 @@ public class TruckAndGarageTests : GameTest
     }
 
     [Fact]
-    public void Job17_SaveAndMenuKeepTheTruckTheRoadTileAndTheCondition()
+    public void SaveAndMenuKeepTheTruckTheRoadTileAndTheCondition()
     {
         NewGame();
         Run("move 0 0 1700", "enter RoadTile2", "call TruckConditionMaster Crash 20", "wait 0.1");

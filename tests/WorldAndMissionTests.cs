@@ -1,5 +1,5 @@
-// Jobs 1 to 8 of jobs.md (new game, continue, save data, drive the world, take a job, run a mission,
-// deliver, cancel), played through the console; then the rules and error paths they rest on.
+// New game, continue, save data, drive the world, take a job, run a mission,
+// deliver and cancel, played through the console; then the rules and error paths they rest on.
 // Layout used below (example/GameScene.cs): tiles are 1000 long, a mission point is 304.14 from its
 // city's gate, so a mission between the two cities is 3608 m long.
 using System;
@@ -32,7 +32,7 @@ public class WorldAndMissionTests : GameTest
     string[] MissionTexts() { return Run("show").Split('\n').Where(l => l.StartsWith("Mission")).ToArray(); }
 
     [Fact]
-    public void Job01_NewGameAtAChosenCity()
+    public void NewGameAtAChosenCity()
     {
         Run("wait 0.1", "call KANSASCITY LocationClick", "wait 0.1");
 
@@ -53,7 +53,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job02_ContinueASavedGame()
+    public void ContinueASavedGame()
     {
         Run("wait 0.1", "call LoadButton OnPointerClick");
         Assert.Equal("Menu", EngineHost.LoadedSceneName);
@@ -70,7 +70,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job03_SaveData()
+    public void SaveData()
     {
         NewGame();
         Run("call PauseButton OnPointerClick", "call SettingsButton OnPointerClick", "call ARROW OnPointerClick", "call SettingsCloseButton OnPointerClick",
@@ -83,7 +83,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job04_DriveTheWorld()
+    public void DriveTheWorld()
     {
         NewGame();
         Run("enter Denver", "wait 0.1");
@@ -107,7 +107,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job05_TakeAJob()
+    public void TakeAJob()
     {
         NewGame();
         Run("enter MissionPointDenver1");
@@ -124,7 +124,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job06_RunAMission()
+    public void RunAMission()
     {
         NewGame();
         Run(TakeJobInDenver);
@@ -152,7 +152,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job07_Deliver()
+    public void Deliver()
     {
         NewGame();
         Run(TakeJobInDenver);
@@ -176,7 +176,7 @@ public class WorldAndMissionTests : GameTest
     }
 
     [Fact]
-    public void Job08_CancelAMission()
+    public void CancelAMission()
     {
         NewGame();
         Run(TakeJobInDenver);
@@ -194,7 +194,7 @@ public class WorldAndMissionTests : GameTest
         Assert.True(Shows("MissionPointDenver1") && Shows("MissionPointDenver2"));
     }
 
-    // Job 7: a job back to Denver, which the first job left, can be delivered there.
+    // A job back to Denver, which the first job left, can be delivered there.
     [Fact]
     public void Deliver_BackToTheCityAnEarlierJobLeft()
     {
@@ -209,7 +209,7 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(cash + Current.reward, Data.userCash);
     }
 
-    // Job 8: cancelled on a road tile, the start city shows its points again.
+    // Cancelled on a road tile, the start city shows its points again.
     [Fact]
     public void Cancel_OnARoadTile_TheCityShowsItsPointsAgain()
     {
@@ -219,7 +219,7 @@ public class WorldAndMissionTests : GameTest
         Assert.True(Shows("MissionPointDenver1") && Shows("MissionPointDenver2"));
     }
 
-    // Job 1: a later run starts afresh even with a saved game, and without the first-run screens.
+    // A later run starts afresh even with a saved game, and without the first-run screens.
     [Fact]
     public void NewGame_LaterRunStartsAfreshWithoutTheFirstRunScreens()
     {
@@ -234,7 +234,7 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(1, Time.timeScale);
     }
 
-    // Job 2: saved on the last tile of the road, driving from Kansas City to Denver (the road
+    // Saved on the last tile of the road, driving from Kansas City to Denver (the road
     // backwards), damaged, turned, with time and fuel gone by.
     [Fact]
     public void Continue_OnARoadTileWithItsActiveMission()
@@ -264,7 +264,7 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal("3.00 KM", Shown("InfoDistText")); // 700 m to the tile's end, two tiles, 304 m in Denver
     }
 
-    // Job 2: saved on the middle tile of a road laid from Kansas City, the rest of the road is laid
+    // Saved on the middle tile of a road laid from Kansas City, the rest of the road is laid
     // out from it as it was and leads on to Denver.
     [Fact]
     public void Continue_OnAMiddleTile_TheRestOfTheRoadIsLaidOutFromIt()
@@ -282,7 +282,7 @@ public class WorldAndMissionTests : GameTest
         Assert.InRange(Vector3.Distance(rear, Position("DenverConnector")), 0, 0.01);
     }
 
-    // Job 3: quitting the start ends the scene, which saves the data.
+    // Quitting the start ends the scene, which saves the data.
     [Fact]
     public void Quit_SavesTheData()
     {
@@ -295,7 +295,7 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(1300, DataSerializer.ReadFromBinaryFile<DataContainer.GameDataObject>(Path.Combine(dataPath, "GameData.dat")).userCash);
     }
 
-    // Job 3: an unreadable save is replaced by the current values; XML round trip; a binary file
+    // An unreadable save is replaced by the current values; XML round trip; a binary file
     // naming a type outside the game's own and simple ones is refused.
     [Fact]
     public void SaveFile_UnreadableIsRecreated_XmlRoundTrip_ForeignTypesRefused()
@@ -319,7 +319,7 @@ public class WorldAndMissionTests : GameTest
         Assert.Throws<SerializationException>(() => DataSerializer.ReadFromBinaryFile<DataContainer.GameDataObject>(file));
     }
 
-    // Job 4: from Kansas City the road is laid backwards from its last tile and reaches Denver; a
+    // From Kansas City the road is laid backwards from its last tile and reaches Denver; a
     // middle tile turns the speed limit on there but leaves the road laid as it was.
     [Fact]
     public void World_FromKansasCity_RoadJoinsBack_MiddleTileKeepsTheRoad()
@@ -343,7 +343,7 @@ public class WorldAndMissionTests : GameTest
         Assert.Equal(laid, At("RoadTile1Rear") + At("RoadTile3Front"));
     }
 
-    // Job 5: missions on the road backwards (Kansas City to Denver): distance along the road and a
+    // Missions on the road backwards (Kansas City to Denver): distance along the road and a
     // reward within distance * 600 * 0.8..1.1 plus capacity * 500; the same point shows the same three.
     [Fact]
     public void Missions_DistanceAndReward_SamePointShowsTheSameThree()
